@@ -448,24 +448,18 @@ namespace KnobControl2
 				int newVal=_curVal-(movingY-lastY);
 				if(newVal<=_minVal-1)
 					newVal=_minVal;
-				else
-				{
-					_curVal=newVal;
-					OnValueChanged(this);
-					MoveKnob();	
-				}
+				_curVal=newVal;
+				OnValueChanged(this);
+				MoveKnob();	
 			}
 			else if(movingY<lastY)
 			{
 				int newVal=_curVal+(lastY-movingY);
 				if(newVal>=_maxVal+1)
 					newVal=_maxVal;
-				else
-				{
-					_curVal=newVal;
-					OnValueChanged(this);
-					MoveKnob();	
-				}
+				_curVal=newVal;
+				OnValueChanged(this);
+				MoveKnob();	
 			}
 			lastY=movingY;
 		}
