@@ -267,8 +267,14 @@ namespace KnobControl
 			{
 				if (value != null)
 				{
+					Bitmap old = _b;
 					// The cast needs a Bitmap; any other Image type throws here.
 					_b = (Bitmap)value;
+					// The control owns its picture (Dispose releases it), so the one replaced goes.
+					if (old != _b)
+					{
+						old.Dispose();
+					}
 					// Recomputed here and in NumPics, so the two can be set in either order. A
 					// strip 7680 pixels wide with 128 pictures gives -60 per frame.
 					_knobImageWidth = -((float)_b.Width / (float)_numPics);

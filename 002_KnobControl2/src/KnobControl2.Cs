@@ -24,6 +24,7 @@ namespace KnobControl2
 
 		#region Private Fields
 		private Image img;
+		private Image _defaultImg;
 		private int _minAngle=20;
 		private int _maxAngle=340;
 		private int _curAngle=20;
@@ -64,6 +65,7 @@ namespace KnobControl2
 
 			// Assign the gif file
 			img=new Bitmap(this.GetType(),"Knob_Points2.gif");
+			_defaultImg=img;
 			_pointerInnerColor=Color.White;
 			_pointerOuterColor=Color.White;
 			_pointerShape= PointerShapes.Elipse;
@@ -207,7 +209,11 @@ namespace KnobControl2
 			set
 			{	if(value !=null)
 				  {
+					Image old=img;
 					img=(Bitmap)value;
+					// Only the picture that the constructor loads is the knob's own; a caller's stays the caller's.
+					if(old==_defaultImg && old!=img)
+						old.Dispose();
 					MoveKnob();
 				  }
 			}
