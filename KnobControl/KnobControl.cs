@@ -10,11 +10,11 @@ namespace KnobControl
 		private int _minVal = 0;
 		private int _curVal = 0;
 		private float _offset = 0;
-		private Bitmap _b;
+		private Bitmap _knobImage;
 		private float x = 0;
 		private float lastY;
 		private bool move = false;
-		private int _alwaysPos;
+		private int _frameIndex;
 		private int _numPics = 128;
 		private Rectangle destRect;
 		private GraphicsUnit units;
@@ -57,9 +57,9 @@ namespace KnobControl
 					{
 						_backBuffer.Dispose();
 					}
-					if (_b != null)
+					if (_knobImage != null)
 					{
-						_b.Dispose();
+						_knobImage.Dispose();
 					}
 					base.Dispose( disposing );
 			}
@@ -190,7 +190,7 @@ namespace KnobControl
 				else
 				{
 					_numPics = value;
-					_knobImageWidth = -((float)_b.Width / (float)_numPics);
+					_knobImageWidth = -((float)_knobImage.Width / (float)_numPics);
 					MoveKnob();
 				}
 			}
@@ -261,23 +261,23 @@ namespace KnobControl
 		{
 			get
 			{
-				return _b;
+				return _knobImage;
 			}
 			set
 			{
 				if (value != null)
 				{
-					Bitmap old = _b;
+					Bitmap old = _knobImage;
 					// The cast needs a Bitmap; any other Image type throws here.
-					_b = (Bitmap)value;
+					_knobImage = (Bitmap)value;
 					// The control owns its picture (Dispose releases it), so the one replaced goes.
-					if (old != _b)
+					if (old != _knobImage)
 					{
 						old.Dispose();
 					}
 					// Recomputed here and in NumPics, so the two can be set in either order. A
 					// strip 7680 pixels wide with 128 pictures gives -60 per frame.
-					_knobImageWidth = -((float)_b.Width / (float)_numPics);
+					_knobImageWidth = -((float)_knobImage.Width / (float)_numPics);
 					MoveKnob();
 				}
 			}
@@ -325,7 +325,7 @@ namespace KnobControl
 			Graphics backBuffer = Graphics.FromImage(_backBuffer);
 
 			// Draw the knob.
-			backBuffer.DrawImage(_b, destRect, 
+			backBuffer.DrawImage(_knobImage, destRect, 
 				-(x), _y,
 				_xVisible, _yVisible ,units);
 
@@ -396,10 +396,10 @@ namespace KnobControl
 		private void MoveKnob()
 		{
 			//based on the picture, make the picture move seamlessly.
-			_alwaysPos = (int)(((float)(_numPics - 1) / (float)_numPoints) * ((float)_curVal - (float)_minVal));
+			_frameIndex = (int)(((float)(_numPics - 1) / (float)_numPoints) * ((float)_curVal - (float)_minVal));
 			
 			//calculate the X position for the picture
-			x = (_knobImageWidth + _offset) * (_alwaysPos);
+			x = (_knobImageWidth + _offset) * (_frameIndex);
 			// Frame index = (NumPics - 1) / (MaxVal - MinVal) * (Value - MinVal), truncated. With
 			// 128 pictures, range 0..127 and Value 64, that is 127/127*64 = frame 64, and x =
 			// (-60.01 + OffSet) * 64.
@@ -411,7 +411,7 @@ namespace KnobControl
 		private void InitKnob() 
 		{
 			//Load up the image
-			_b = new Bitmap(this.GetType(), "Knob64_points.gif");
+			_knobImage = new Bitmap(this.GetType(), "Knob64_points.gif");
 			
 			//create the rectangle
 			destRect = new Rectangle(0, 0, this.Width, this.Height);
