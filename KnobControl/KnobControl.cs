@@ -12,7 +12,7 @@ namespace KnobControl
 		private float _offset = 0;
 		private Bitmap _knobImage;
 		private float x = 0;
-		private float lastY;
+		private int lastY;
 		private bool move = false;
 		private int _frameIndex;
 		private int _numPics = 128;
@@ -190,7 +190,7 @@ namespace KnobControl
 				else
 				{
 					_numPics = value;
-					_knobImageWidth = -((float)_knobImage.Width / (float)_numPics);
+					_knobImageWidth = -((float)_knobImage.Width / _numPics);
 					MoveKnob();
 				}
 			}
@@ -277,7 +277,7 @@ namespace KnobControl
 					}
 					// Recomputed here and in NumPics, so the two can be set in either order. A
 					// strip 7680 pixels wide with 128 pictures gives -60 per frame.
-					_knobImageWidth = -((float)_knobImage.Width / (float)_numPics);
+					_knobImageWidth = -((float)_knobImage.Width / _numPics);
 					MoveKnob();
 				}
 			}
@@ -362,7 +362,7 @@ namespace KnobControl
 			if (movingY > lastY) 
 			{
 				//calculate current value
-				int temp = _curVal - ((movingY) - (int)lastY);
+				int temp = _curVal - (movingY - lastY);
 				//check for lower limit
 				if (temp <= (_minVal - 1))
 				{
@@ -377,7 +377,7 @@ namespace KnobControl
 			}
 			else if (movingY < lastY) 
 			{
-				int temp = _curVal + ((int)lastY - movingY);
+				int temp = _curVal + (lastY - movingY);
 				if (temp >= (_maxVal + 1))
 				{
 					temp = _maxVal;
@@ -396,10 +396,10 @@ namespace KnobControl
 		private void MoveKnob()
 		{
 			//based on the picture, make the picture move seamlessly.
-			_frameIndex = (int)(((float)(_numPics - 1) / (float)_numPoints) * ((float)_curVal - (float)_minVal));
+			_frameIndex = (int)((float)(_numPics - 1) / _numPoints * (_curVal - _minVal));
 			
 			//calculate the X position for the picture
-			x = (_knobImageWidth + _offset) * (_frameIndex);
+			x = (_knobImageWidth + _offset) * _frameIndex;
 			// Frame index = (NumPics - 1) / (MaxVal - MinVal) * (Value - MinVal), truncated. With
 			// 128 pictures, range 0..127 and Value 64, that is 127/127*64 = frame 64, and x =
 			// (-60.01 + OffSet) * 64.
