@@ -362,7 +362,6 @@ namespace KnobControl2
 			base.OnPaint(e);
 			GraphicsPath pointerPath=new GraphicsPath();
 			GraphicsPath gp2=new GraphicsPath();
-			GraphicsPath pp=null;
 			RectangleF rect=new RectangleF(0,0,Width,Height);
 			gp2.AddRectangle(rect);
 
@@ -371,23 +370,18 @@ namespace KnobControl2
 			g2.DrawImage(img,rect);
 			
 
-			float w = (float)(Width/_pointerWidth);
+			float w = Width/_pointerWidth;
 
 			if (_pointerShape==PointerShapes.Elipse)
-				pointerPath.AddEllipse(centerX - (w/2),(float)(centerY/_pointerEnd) ,w,(float)(centerY/_pointerStart));
+				pointerPath.AddEllipse(centerX - (w/2),centerY/_pointerEnd ,w,centerY/_pointerStart);
 			else if (_pointerShape==PointerShapes.Rectangle)
-				pointerPath.AddRectangle(new RectangleF(centerX - (w/2),(float)(centerY/_pointerEnd) ,w,(float)(centerY/_pointerStart)));
-
-			pp = (GraphicsPath)pointerPath.Clone();
-
+				pointerPath.AddRectangle(new RectangleF(centerX - (w/2),centerY/_pointerEnd ,w,centerY/_pointerStart));
 
 			PathGradientBrush pgb = new PathGradientBrush (gp2);
 
 			pgb.CenterColor =  _pointerInnerColor;
 			pgb.SurroundColors = new Color[] {_pointerOuterColor};
 			pgb.CenterPoint = new PointF(centerX,centerY);
-			
-			pointerPath=(GraphicsPath) pp.Clone();
 			
 			Matrix transform = new Matrix();
 
@@ -400,7 +394,6 @@ namespace KnobControl2
 			
 			pgb.Dispose();
 			gp2.Dispose();
-			pp.Dispose();
 			pointerPath.Dispose();
 			g2.Dispose();
 			e.Graphics.DrawImageUnscaled(_backBuffer, 0, 0);
