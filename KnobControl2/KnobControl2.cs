@@ -111,8 +111,6 @@ namespace KnobControl2
 					else 
 						_curVal=value;
 					MoveKnob();
-					
-					return;
 				}
 			}
 		}
@@ -137,7 +135,6 @@ namespace KnobControl2
 				else
 					_minAngle=value ;
 				MoveKnob();
-				return;
 			}
 		}
 
@@ -163,7 +160,6 @@ namespace KnobControl2
 				else
 					_maxAngle=value;
 				MoveKnob();
-				return;
 			}
 		}
 		/// <summary>
@@ -189,7 +185,6 @@ namespace KnobControl2
 				if(_curVal>=_maxVal)
 					_curVal=_maxVal;
 				MoveKnob();
-				return;
 			}
 		}
 
@@ -303,8 +298,6 @@ namespace KnobControl2
 			{
 				_pointerInnerColor=value;
 				MoveKnob();
-				return;
-				
 			}
 		}
 
@@ -324,8 +317,6 @@ namespace KnobControl2
 			{
 				_pointerOuterColor=value;
 				MoveKnob();
-				return;
-				
 			}
 		}
 
@@ -345,7 +336,6 @@ namespace KnobControl2
 			{ 
 				_pointerShape=value;
 				MoveKnob();
-				return;
 			}
 		}
 		#endregion
